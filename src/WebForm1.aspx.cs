@@ -18,13 +18,13 @@ namespace DataReader
         }
 
         /// <summary>
-        /// Builds a DataTable named "Data" whose columns follow the reader's schema; the
-        /// myConnection argument is never read, the fixed LocalDB string is used instead.
+        /// Builds a DataTable named "Data" whose columns follow the reader's schema, reading
+        /// the query's rows over the myConnection connection string.
         /// </summary>
         public DataTable ConvertDataReaderToDataTable(String query, string myConnection)
         {
 
-            SqlConnection conn = new SqlConnection(@"Data Source=(LocalDB)\v11.0;AttachDbFilename=Database1.mdf;Integrated Security=True");
+            SqlConnection conn = new SqlConnection(myConnection);
 
             try
             {
@@ -59,9 +59,9 @@ namespace DataReader
 
                             foreach (DataRow drow in dataTableSchema.Rows)
                             {
-                                // Schema column 0 gives the column name and column 5 the .NET type
+                                // Schema column 0 gives the column name and column 12 the .NET type
                                 // name; a duplicate column name in the result makes Add throw.
-                                dataTableToExport.Columns.Add(drow.ItemArray[0].ToString(), Type.GetType(drow.ItemArray[5].ToString()));
+                                dataTableToExport.Columns.Add(drow.ItemArray[0].ToString(), Type.GetType(drow.ItemArray[12].ToString()));
                             }
 
                             while (sqlReader.Read())
