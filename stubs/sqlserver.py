@@ -80,7 +80,7 @@ class Connection(socketserver.StreamRequestHandler):
             data += self.rfile.read(length - 8)
             if status & 1:
                 out, data = answer(kind, data), b''
-                for at in range(0, max(len(out), 1), 4088):
+                for at in range(0, len(out), 4088):
                     part = out[at:at + 4088]
                     last = at + 4088 >= len(out)
                     self.wfile.write(struct.pack('>BBHHBB', 4, last, len(part) + 8, 0, 1, 0) + part)
